@@ -222,7 +222,7 @@ namespace ConfigEditor
 
 				// Get the product name.
 				//
-				product = _Registry.GetValue("product") as string;
+				product = _Registry.GetValue("Product") as string;
 			
 				// Default to Dorveren Public Sector.
 				//
@@ -2778,7 +2778,7 @@ namespace ConfigEditor
 		{
 			try
 			{
-				if (Welririx.Core.ConfigurationNew.Conversion.ConversionRunner.RunConverter())
+				if (ConversionRunner.RunConverter())
 					MessageBox.Show(LocalizedStrings.Msg_ConversionSuccessful, LocalizedStrings.Title_ConversionSuccessful, MessageBoxButtons.OK, MessageBoxIcon.Information);
 				else
 					MessageBox.Show(LocalizedStrings.Msg_ConversionCancelled, LocalizedStrings.Title_ConversionCancelled, MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -22,9 +22,7 @@ namespace ConfigEditor
 
         public static bool RunConverter()
         {
-            // context stays null, and it is passed to Convert, which calls context.VerifyDirectory
-            // on it.
-            ConfigContext context = null;
+            ConfigContext context = new ConfigContext(targetPath, System.Globalization.CultureInfo.InvariantCulture, null, ChangeLevel.Baseline);
 
                 String format = ConfigEditor.LocalizedStrings._Conversion_Msg;
                 String msg = String.Format(format, configName, currentFilePath, targetPath, converterClass.FullName);

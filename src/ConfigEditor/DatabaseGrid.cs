@@ -8,7 +8,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Configuration.Provider;
-using Infor.Security.Cryptography;
 using System.Security.Cryptography;
 
 namespace ConfigEditor

@@ -1,4 +1,3 @@
-using ConfigurationEditor;
 using System;
 using System.ComponentModel;
 using System.Drawing;
