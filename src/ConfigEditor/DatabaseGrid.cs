@@ -89,6 +89,8 @@ namespace ConfigEditor
             // Columns come from the designer and bind through DataPropertyName. Auto generation
             // would add a further column for each ServerInformation property.
             _databaseGrid.AutoGenerateColumns = false;
+            // Mono's link cells do not take the column's text, so the delete link is set here.
+            _databaseGrid.CellFormatting += (s, e) => { if (e.ColumnIndex == 3 && e.RowIndex >= 0) e.Value = _colDelete.Text; };
         }
 
         /// <summary>
@@ -371,7 +373,6 @@ namespace ConfigEditor
             // 
             // _colDelete
             // 
-            this._colDelete.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.DisplayedCellsExceptHeader;
             this._colDelete.FillWeight = 1F;
             this._colDelete.HeaderText = "";
             this._colDelete.LinkBehavior = System.Windows.Forms.LinkBehavior.AlwaysUnderline;
@@ -379,7 +380,7 @@ namespace ConfigEditor
             this._colDelete.Text = "delete";
             this._colDelete.TrackVisitedState = false;
             this._colDelete.UseColumnTextForLinkValue = true;
-            this._colDelete.Width = 5;
+            this._colDelete.Width = 50;
             // 
             // DatabaseGrid
             // 

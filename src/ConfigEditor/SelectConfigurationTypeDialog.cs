@@ -50,6 +50,8 @@ namespace ConfigEditor
         public SelectConfigurationTypeDialog()
         {
             this.InitializeComponent();
+            // Mono drops the Name that the resources give the root node; "_" marks a menu node.
+            _treeConfigurations.Nodes[0].Name = "_root";
 
             // _ChangeLevels must be filled before anything assigns ChangeLevel, because the setter
             // looks levels up in it.
@@ -391,7 +393,7 @@ namespace ConfigEditor
                 // Unlike languages, they are matched on the full Name, for example "fr-CA" versus
                 // "fr-FR".
                 CultureInfo language = _Languages[_ddLanguage.SelectedIndex];
-                CultureInfo[] all = CultureInfo.GetCultures(CultureTypes.FrameworkCultures);
+                CultureInfo[] all = CultureInfo.GetCultures(CultureTypes.SpecificCultures);
 
                 List<CultureInfo> regions = new List<CultureInfo>();
                 foreach (CultureInfo ci in all)
