@@ -52,7 +52,7 @@ namespace Welririx.Core.ConfigurationNew
                 var tag = (ConfigurationEditorTagAttribute)Attribute.GetCustomAttribute(GetType(), typeof(ConfigurationEditorTagAttribute));
                 string name = (tag != null && !string.IsNullOrEmpty(tag.DisplayName)) ? tag.DisplayName : TagName;
 
-                var values = GetIdentifiers().Where(HasAttribute).Select(GetAttributeValue).ToList();
+                var values = GetIdentifiers().Select(GetAttributeValue).Where(v => v != string.Empty).ToList();
                 return values.Count == 0 ? name : string.Format("{0} ({1})", name, string.Join(", ", values));
             }
         }
