@@ -157,5 +157,21 @@ namespace ConfigEditor.Tests
             Assert.False(gis.HasChildNodes);
             Assert.Equal(new[] { "True", "False" }, root.SelectNodes("MAPPINGWEBSERVICE").Cast<XmlElement>().Select(m => m.GetAttribute("default")));
         }
+
+        [Fact]
+        public void RunConverterConvertsTheChosenFileIntoTheTargetsBaseline()
+        {
+            string target = TestFiles.NewDirectory();
+            string file = Path.Combine(target, "old.config");
+            File.WriteAllText(file, "<MENU><ITEM name='Home'/></MENU>");
+            Ui.Set(typeof(ConversionRunner), "currentFilePath", file);
+            Ui.Set(typeof(ConversionRunner), "targetPath", target);
+            Ui.Set(typeof(ConversionRunner), "converterClass", typeof(MenuConfigConverter));
+            Ui.AnswerMessageBox(System.Windows.Forms.DialogResult.OK);
+
+            Assert.True(ConversionRunner.RunConverter());
+
+            Assert.Contains("displayText=\"Home\"", File.ReadAllText(Path.Combine(target, "Config", "Menu", "Baseline.xml")));
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using System.DirectoryServices;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -56,17 +57,22 @@ namespace ConfigEditor.Tests
         [Fact]
         public void TheDeleteLinkRemovesTheEntryFromTheDirectory()
         {
-            var entries = AddProvider.ReadEntries(Directory);
+            string name = "TEMP" + Guid.NewGuid().ToString("N");
+            var temporary = new DirectoryEntry(Directory).Children.Add("cn=" + name, "applicationProcess");
+            temporary.Properties["objectClass"].Value = "applicationProcess";
+            temporary.Properties["cn"].Value = name;
+            temporary.CommitChanges();
             AnswerGrid((dialog, grid) =>
             {
-                Ui.Call(dialog, "_databaseGrid_CellContentClick", grid, new DataGridViewCellEventArgs(3, RowOf(grid, "cn=ORCL2")));
+                Ui.Call(dialog, "_databaseGrid_CellContentClick", grid, new DataGridViewCellEventArgs(3, RowOf(grid, "cn=" + name)));
                 dialog.Close();
             });
 
-            new DatabaseGrid(entries).ShowDialog();
+            new DatabaseGrid(AddProvider.ReadEntries(Directory)).ShowDialog();
 
-            Assert.DoesNotContain("cn=ORCL2", AddProvider.ReadEntries(Directory).Keys);
-            Assert.Contains("cn=ORCL1", AddProvider.ReadEntries(Directory).Keys);
+            var left = AddProvider.ReadEntries(Directory).Keys;
+            Assert.DoesNotContain("cn=" + name, left);
+            Assert.Contains("cn=ORCL1", left);
         }
     }
 }

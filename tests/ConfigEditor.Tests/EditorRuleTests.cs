@@ -12,38 +12,18 @@ namespace ConfigEditor.Tests
     /// The rules the editor's jobs rest on: range and type checks, search matching, visibility
     /// and editability by change level, encryption, and the culture check when opening.
     /// </summary>
-    public class EditorRuleTests : IDisposable
+    public class EditorRuleTests : EditorTestBase
     {
-        private readonly string _Installation = TestFiles.CopySampleInstallation();
-        private readonly ConfigurationEditor _Editor = new ConfigurationEditor();
-
-        public void Dispose()
-        {
-            Ui.Set(_Editor, "_Config", null);
-            _Editor.Dispose();
-        }
-
-        private IEditableElement Open(string configName, ChangeLevel level)
-        {
-            ConfigurationInfoProxy.SetPaths(_Installation, "Dorveren Public Sector");
-            Ui.Call(_Editor, "InitializeAfterOpen", _Installation, configName, level, CultureInfo.GetCultureInfo("en-US"));
-            return Ui.Get<IEditableConfig>(_Editor, "_Config").RootElement;
-        }
-
         private static string SetString(IEditableElement element, string attributeName, string value)
         {
             return (string)Ui.Call(typeof(ConfigurationEditor), "SetAttributeString", element, element.GetEditableAttributes()[attributeName], value);
         }
 
-        private DataGridViewRow Row(string attributeName)
-        {
-            return Ui.Get<DataGridView>(_Editor, "_gridAttributes").Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (string)r.Cells[2].Value == attributeName);
-        }
-
         [Fact]
         public void ValuesAreConvertedToTheAttributeTypeAndRangeChecked()
         {
-            var root = Open("Application", ChangeLevel.Production);
+            Open("Application", ChangeLevel.Production);
+            var root = Config.RootElement;
 
             Assert.Equal("Verbose", SetString(root, "logLevel", "Verbose"));
             Assert.Equal("False", SetString(root, "enableAuditing", "false"));
@@ -59,7 +39,8 @@ namespace ConfigEditor.Tests
         [Fact]
         public void NonCompliantValueIsRefusedWhenTheUserSaysNo()
         {
-            var root = Open("Application", ChangeLevel.Production);
+            Open("Application", ChangeLevel.Production);
+            var root = Config.RootElement;
             Ui.AnswerMessageBox(DialogResult.No);
 
             Assert.Equal("Hashed", SetString(root, "passwordStorage", "Plaintext"));
@@ -69,7 +50,8 @@ namespace ConfigEditor.Tests
         [Fact]
         public void EncryptedValuesAreStoredEncryptedAndShownAsTheFlag()
         {
-            var provider = Open("Providers", ChangeLevel.Production).Children.First();
+            Open("Providers", ChangeLevel.Production);
+            var provider = Config.RootElement.Children.First();
             Assert.False((bool)Ui.Call(_Editor, "IsEncrypted", provider.GetAttributeValue("connection")));
             Ui.AnswerMessageBox(DialogResult.Yes);
 
@@ -81,23 +63,20 @@ namespace ConfigEditor.Tests
             // Leaving the flag in the cell keeps the stored value.
             Assert.Equal(LocalizedStrings.EncryptedFlag, SetString(provider, "connection", LocalizedStrings.EncryptedFlag));
             Assert.Equal(stored, provider.GetAttributeValue("connection"));
-            var tree = Ui.Get<TreeView>(_Editor, "_treeDocumentOutline");
-            tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Tag == provider);
+            Tree.SelectedNode = Tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Tag == provider);
             Assert.Equal(LocalizedStrings.EncryptedFlag, Row("connection").Cells[1].Value);
         }
 
         [Fact]
         public void ElementsAndAttributesAreHiddenOrReadOnlyAboveTheirLevel()
         {
-            var tree = Ui.Get<TreeView>(_Editor, "_treeDocumentOutline");
-
             Open("Application", ChangeLevel.Production);
-            Assert.Contains("Diagnostics", tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+            Assert.Contains("Diagnostics", Tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
             Assert.NotNull(Row("debugFlags"));
             Assert.False(Row("licenseKey").Cells[1].ReadOnly);
 
             Open("Application", ChangeLevel.Language);
-            Assert.DoesNotContain("Diagnostics", tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+            Assert.DoesNotContain("Diagnostics", Tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
             Assert.Null(Row("debugFlags"));
             Assert.True(Row("licenseKey").Cells[1].ReadOnly);
         }

@@ -9,38 +9,8 @@ using Xunit;
 
 namespace ConfigEditor.Tests
 {
-    public class EditorTests : IDisposable
+    public class EditorTests : EditorTestBase
     {
-        private readonly string _Installation = TestFiles.CopySampleInstallation();
-        private readonly ConfigurationEditor _Editor = new ConfigurationEditor();
-
-        public void Dispose()
-        {
-            Ui.Set(_Editor, "_Config", null);
-            _Editor.Dispose();
-        }
-
-        private TreeView Tree
-        {
-            get { return Ui.Get<TreeView>(_Editor, "_treeDocumentOutline"); }
-        }
-
-        private DataGridView Grid
-        {
-            get { return Ui.Get<DataGridView>(_Editor, "_gridAttributes"); }
-        }
-
-        private IEditableConfig Config
-        {
-            get { return Ui.Get<IEditableConfig>(_Editor, "_Config"); }
-        }
-
-        private void Open(string configName, ChangeLevel level, string culture = "en-US")
-        {
-            ConfigurationInfoProxy.SetPaths(_Installation, "Dorveren Public Sector");
-            Ui.Call(_Editor, "InitializeAfterOpen", _Installation, configName, level, CultureInfo.GetCultureInfo(culture));
-        }
-
         private TreeNode Select(string path)
         {
             TreeNode node = Tree.Nodes[0];
@@ -75,11 +45,6 @@ namespace ConfigEditor.Tests
             // Children are sorted; the [Obsolete] legacy cache is hidden.
             Assert.Equal(new[] { "Diagnostics", "Settings" }, ChildTexts(Tree.Nodes[0]));
             Assert.Equal("Production", Ui.Get<RegistryKey>(_Editor, "_Registry").GetValue("DefaultChangeLevel"));
-        }
-
-        private DataGridViewRow Row(string attributeName)
-        {
-            return Grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (string)r.Cells[2].Value == attributeName);
         }
 
         private IEditableElement Current
