@@ -282,11 +282,7 @@ namespace Welririx.Core.ConfigurationNew
 
         public string PrettyName
         {
-            get
-            {
-                var tag = (ConfigurationEditorTagAttribute)Attribute.GetCustomAttribute(_Root.GetType(), typeof(ConfigurationEditorTagAttribute));
-                return (tag != null && !string.IsNullOrEmpty(tag.DisplayName)) ? tag.DisplayName : _ConfigName;
-            }
+            get { return Element.GetTagDisplayName(_Root.GetType()) ?? _ConfigName; }
         }
 
         public IEditableElement RootElement

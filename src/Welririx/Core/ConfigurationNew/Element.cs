@@ -49,8 +49,7 @@ namespace Welririx.Core.ConfigurationNew
         {
             get
             {
-                var tag = (ConfigurationEditorTagAttribute)Attribute.GetCustomAttribute(GetType(), typeof(ConfigurationEditorTagAttribute));
-                string name = (tag != null && !string.IsNullOrEmpty(tag.DisplayName)) ? tag.DisplayName : TagName;
+                string name = GetTagDisplayName(GetType()) ?? TagName;
 
                 var values = GetIdentifiers().Select(GetAttributeValue).Where(v => v != string.Empty).ToList();
                 return values.Count == 0 ? name : string.Format("{0} ({1})", name, string.Join(", ", values));
@@ -271,6 +270,15 @@ namespace Welririx.Core.ConfigurationNew
             }
             root.SetAttribute(NextNodeIdAttribute, (next + 1).ToString(CultureInfo.InvariantCulture));
             return next.ToString(CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The DisplayName of the class's ConfigurationEditorTag; null when it gives none.
+        /// </summary>
+        internal static string GetTagDisplayName(Type type)
+        {
+            var tag = (ConfigurationEditorTagAttribute)Attribute.GetCustomAttribute(type, typeof(ConfigurationEditorTagAttribute));
+            return (tag != null && !string.IsNullOrEmpty(tag.DisplayName)) ? tag.DisplayName : null;
         }
 
         private ConfigurationEditorChildAttribute[] GetDeclaredChildren()
