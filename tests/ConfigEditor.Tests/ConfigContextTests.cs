@@ -84,6 +84,21 @@ namespace ConfigEditor.Tests
         }
 
         [Fact]
+        public void ItemsAddedAtDifferentLevelsGetDifferentNodeIds()
+        {
+            foreach (var added in new[] { Tuple.Create(ChangeLevel.Language, "fr", "Aide"), Tuple.Create(ChangeLevel.Production, "en-US", "Help") })
+            {
+                var config = Open("Menu", added.Item1, added.Item2);
+                config.RootElement.AppendNewChild("item").SetAttribute("name", added.Item3);
+                config.Save("add " + added.Item3);
+            }
+
+            Func<ChangeLevel, string, string> names = (level, culture) => string.Join(",", Open("Menu", level, culture).RootElement.Children.Select(c => c.GetAttributeValue("name")));
+            Assert.Equal("Incidents,Persons,,Reports,Administration,Aide,Help", names(ChangeLevel.Language, "fr"));
+            Assert.Equal("Incidents,Persons,,Reports,Administration,Help", names(ChangeLevel.Production, "en-US"));
+        }
+
+        [Fact]
         public void OnlyTheCloneIsEditedAndIsDirtyUntilSaved()
         {
             var context = new ConfigContext(_Installation, CultureInfo.InvariantCulture, new ConfigurationInfo(), ChangeLevel.Production);

@@ -35,7 +35,39 @@ namespace Welririx.Core.ConfigurationNew
         /// </summary>
         public IEditableConfig GetConfig(string configName)
         {
-            return new EditableConfig(this, configName, _Info.GetConfigurationClass(configName), Merge(configName, true));
+            XmlDocument document = Merge(configName, true);
+            RaiseNextNodeId(configName, document);
+            return new EditableConfig(this, configName, _Info.GetConfigurationClass(configName), document);
+        }
+
+        /// <summary>
+        /// Raises the root's nextNodeId past every nodeId and nextNodeId that any change file of
+        /// the configuration holds (every level, language and culture), so that an element added
+        /// at any level never takes an id in use at another.
+        /// </summary>
+        private void RaiseNextNodeId(string configName, XmlDocument document)
+        {
+            int next;
+            int.TryParse(document.DocumentElement.GetAttribute(Element.NextNodeIdAttribute), out next);
+            string directory = GetDirectory(configName);
+            foreach (string fileName in Directory.Exists(directory) ? Directory.GetFiles(directory, "*.xml") : new string[0])
+            {
+                XmlDocument change = new XmlDocument();
+                change.Load(fileName);
+                foreach (XmlElement element in change.SelectNodes("//*[@nodeId or @nextNodeId]"))
+                {
+                    int id;
+                    if (int.TryParse(element.GetAttribute(Element.NodeIdAttribute), out id))
+                    {
+                        next = Math.Max(next, id + 1);
+                    }
+                    if (int.TryParse(element.GetAttribute(Element.NextNodeIdAttribute), out id))
+                    {
+                        next = Math.Max(next, id);
+                    }
+                }
+            }
+            document.DocumentElement.SetAttribute(Element.NextNodeIdAttribute, next.ToString(CultureInfo.InvariantCulture));
         }
 
         /// <summary>
