@@ -1,4 +1,6 @@
 using System;
+using System.Configuration;
+using System.IO;
 using System.Windows.Forms;
 using Welririx.Core.ConfigurationNew;
 using System.Reflection;
@@ -11,14 +13,16 @@ namespace ConfigEditor
     public class ConversionRunner
     {
         private static string configName = "MapDrawer";
-        private static string currentFilePath = @"C:\Trunk\InetPub\WWWRoot\NextGen\config\mapdrawer\MapDrawer_debug.config";
+        // The file to convert and the target installation come from App.config's appSettings;
+        // a relative path is taken from the program's folder.
+        private static string currentFilePath = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["ConverterSourceFile"]));
         private static Type converterClass = typeof( MyConversions.BasicConfigConverter );
         /// <summary>
         /// ShouldRun starts as false, and this class never sets or reads it.
         /// </summary>
         public static bool ShouldRun = false;
 
-        private static string targetPath = @"C:\trunk\inetpub\wwwroot\nextgen";
+        private static string targetPath = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["ConverterTargetPath"]));
 
         public static bool RunConverter()
         {

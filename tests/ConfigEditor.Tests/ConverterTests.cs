@@ -159,19 +159,22 @@ namespace ConfigEditor.Tests
         }
 
         [Fact]
-        public void RunConverterConvertsTheChosenFileIntoTheTargetsBaseline()
+        public void RunConverterConvertsTheConfiguredFileIntoTheTargetsBaseline()
         {
-            string target = TestFiles.NewDirectory();
-            string file = Path.Combine(target, "old.config");
-            File.WriteAllText(file, "<MENU><ITEM name='Home'/></MENU>");
-            Ui.Set(typeof(ConversionRunner), "currentFilePath", file);
-            Ui.Set(typeof(ConversionRunner), "targetPath", target);
-            Ui.Set(typeof(ConversionRunner), "converterClass", typeof(MenuConfigConverter));
+            // App.config: the sample MapDrawer config, converted into ConverterOutput beside the program.
+            string target = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "ConverterOutput");
+            if (Directory.Exists(target))
+            {
+                Directory.Delete(target, true);
+            }
             Ui.AnswerMessageBox(System.Windows.Forms.DialogResult.OK);
 
             Assert.True(ConversionRunner.RunConverter());
 
-            Assert.Contains("displayText=\"Home\"", File.ReadAllText(Path.Combine(target, "Config", "Menu", "Baseline.xml")));
+            var baseline = new XmlDocument();
+            baseline.Load(Path.Combine(target, "Config", "MapDrawer", "Baseline.xml"));
+            Assert.Empty(baseline.SelectNodes("//comment()"));
+            Assert.Equal("Incidents", ((XmlElement)baseline.SelectSingleNode("//*[@nodeId='3']")).GetAttribute("name"));
         }
     }
 }
