@@ -1040,7 +1040,7 @@ namespace ConfigEditor
 				DialogResult nonCompliment = MessageBox.Show(LocalizedStrings.Msg_NonPCI, LocalizedStrings.Title_NonPCI, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
 				if (nonCompliment == DialogResult.No)
 				{
-                    return attribute.InitialValue.ToString();
+                    return SetAttributeValue(element, attribute, attribute.InitialValue);
 				}
 			}
 
@@ -2748,6 +2748,14 @@ namespace ConfigEditor
 		/// <param name="e">Event arguments</param>
 		private void _menuTree_Opening(object sender, System.ComponentModel.CancelEventArgs e)
 		{
+			// The menu works on the node under the mouse; under Mono it opens before NodeMouseClick
+			// selects the right-clicked node.
+			TreeNode clicked = _treeDocumentOutline.GetNodeAt(_treeDocumentOutline.PointToClient(Control.MousePosition));
+			if (clicked != null)
+			{
+				_treeDocumentOutline.SelectedNode = clicked;
+			}
+
 			_menuMoveUp.Enabled = _CurrentElement.Parent != null && _CurrentElement.Parent.AreChildrenOrdered && _CurrentNode.Index > 0;
 			_menuMoveDown.Enabled = _CurrentElement.Parent != null && _CurrentElement.Parent.AreChildrenOrdered && _CurrentNode.Index < _CurrentNode.Parent.Nodes.Count - 1;
 			_menuDeleteNode.Enabled = _CurrentNode.Parent != null;

@@ -41,6 +41,7 @@ namespace ConfigEditor.Tests
         {
             Open("Application", ChangeLevel.Production);
             var root = Config.RootElement;
+            root.SetAttribute("passwordStorage", "Salted");
             Ui.AnswerMessageBox(DialogResult.No);
 
             Assert.Equal("Hashed", SetString(root, "passwordStorage", "Plaintext"));

@@ -22,6 +22,15 @@ namespace ConfigEditor.Tests
             return node;
         }
 
+        /// <summary>
+        /// Puts the pointer over the node and opens the tree's context menu.
+        /// </summary>
+        private void RightClick(TreeNode node)
+        {
+            Cursor.Position = Tree.PointToScreen(new System.Drawing.Point(node.Bounds.X + 2, node.Bounds.Y + 2));
+            Ui.Call(_Editor, "_menuTree_Opening", null, new System.ComponentModel.CancelEventArgs());
+        }
+
         private string[] ChildTexts(TreeNode node)
         {
             return node.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
@@ -148,6 +157,20 @@ namespace ConfigEditor.Tests
         }
 
         [Fact]
+        public void TheTreeMenuWorksOnTheRightClickedNode()
+        {
+            Open("Menu", ChangeLevel.Production);
+            Select("Menu item (Persons)");
+            TreeNode first = Tree.Nodes[0].Nodes[0];
+
+            RightClick(first);
+
+            Assert.Same(first, Tree.SelectedNode);
+            Assert.False(Ui.Get<ToolStripMenuItem>(_Editor, "_menuMoveUp").Enabled);
+            Assert.True(Ui.Get<ToolStripMenuItem>(_Editor, "_menuMoveDown").Enabled);
+        }
+
+        [Fact]
         public void CopyAndPasteAddsACopyUnderTheParent()
         {
             Open("Providers", ChangeLevel.Production);
@@ -207,8 +230,7 @@ namespace ConfigEditor.Tests
         public void AddProviderInsertsAProviderFromTheDialog()
         {
             Open("Providers", ChangeLevel.Production);
-            Select("");
-            Ui.Call(_Editor, "_menuTree_Opening", null, new System.ComponentModel.CancelEventArgs());
+            RightClick(Select(""));
             Assert.True(Ui.Get<ToolStripMenuItem>(_Editor, "_addProvider").Available);
             Ui.Answer<AddProvider>(dialog =>
             {
