@@ -38,8 +38,7 @@ namespace ConfigEditor.Tests
 
         public static void Set(object target, string field, object value)
         {
-            Type type = target as Type ?? target.GetType();
-            type.GetField(field, Members).SetValue(target is Type ? null : target, value);
+            target.GetType().GetField(field, Members).SetValue(target, value);
         }
 
         /// <summary>
