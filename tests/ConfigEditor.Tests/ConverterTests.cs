@@ -45,7 +45,7 @@ namespace ConfigEditor.Tests
         public void AssetMenu_RenamesInitParamAndDropsEmptyAccidAndSubmenuConfig()
         {
             var root = Convert(new AssetMenuConfigConverter("AssetMenu"), "AssetMenu",
-                "<MENU submenuconfig='x'><ITEM appletintiparam='p' accid=''/><ITEM accid='5'/></MENU>");
+                "<?xml-stylesheet href='menu.xsl'?><MENU submenuconfig='x'><ITEM appletintiparam='p' accid=''/><ITEM accid='5'>Map</ITEM></MENU>");
 
             Assert.False(root.HasAttribute("submenuconfig"));
             var items = root.SelectNodes("ITEM").Cast<XmlElement>().ToList();
@@ -59,7 +59,7 @@ namespace ConfigEditor.Tests
         public void Browser_RenamesRootFoldsSettingsAndZeroesEmptyAccid()
         {
             var root = Convert(new BrowserConfigConverter("QueryDesigner"), "QueryDesigner",
-                "<QUERYDESIGNER a='old'><SETTINGS a='new' b='2'/><FIELD accid=''/></QUERYDESIGNER>");
+                "<QUERYDESIGNER a='old'><SETTINGS a='new' b='2'/><FIELD accid=''>Name</FIELD></QUERYDESIGNER>");
 
             Assert.Equal("BROWSER", root.Name);
             Assert.Equal("new", root.GetAttribute("a"));
@@ -84,7 +84,7 @@ namespace ConfigEditor.Tests
         public void Menu_RenamesNameAndRuleIdAndDropsExclusion()
         {
             var root = Convert(new MenuConfigConverter(), "Menu",
-                "<MENU><ITEM name='Home' ruleid='r1' excludeFromContentEditor='true'/></MENU>");
+                "<MENU><ITEM name='Home' ruleid='r1' excludeFromContentEditor='true'>Start</ITEM></MENU>");
 
             var item = (XmlElement)root.SelectSingleNode("ITEM");
             Assert.Equal("Home", item.GetAttribute("displayText"));
@@ -127,9 +127,9 @@ namespace ConfigEditor.Tests
         public void TaskManager_RenamesDefaultsAndTaskAttributes()
         {
             var root = Convert(new TaskManagerConfigConverter("TaskManager"), "TaskManager",
-                "<TASKS><DEFAULT name='db'><OPTION/></DEFAULT><TASK TaskRepeat='daily' TaskType='mail'/></TASKS>");
+                "<TASKS><DEFAULT name='db'>main<OPTION/></DEFAULT><TASK TaskRepeat='daily' TaskType='mail'/></TASKS>");
 
-            Assert.NotNull(root.SelectSingleNode("PROVIDER[@name='db']/OPTION"));
+            Assert.NotNull(root.SelectSingleNode("PROVIDER[@name='db' and text()='main']/OPTION"));
             var task = (XmlElement)root.SelectSingleNode("TASK");
             Assert.Equal("daily", task.GetAttribute("taskRepeat"));
             Assert.Equal("mail", task.GetAttribute("taskType"));

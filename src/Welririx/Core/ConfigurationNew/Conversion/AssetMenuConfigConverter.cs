@@ -31,15 +31,13 @@ namespace Welririx.Core.ConfigurationNew.Conversion
                 }
             }
 
-            XmlElement root = (XmlElement)doc.SelectSingleNode("/child::node()");
+            XmlElement root = (XmlElement)doc.SelectSingleNode("/child::*");
             if (root.HasAttribute("submenuconfig"))
             {
                 root.RemoveAttribute("submenuconfig");
             }
 
-            XmlNodeList nodeList = doc.SelectNodes("/descendant::node()");
-            // The foreach casts every node to XmlElement, so any text node in the document throws
-            // an InvalidCastException.
+            XmlNodeList nodeList = doc.SelectNodes("/descendant::*");
             foreach (XmlElement child in nodeList)
             {
                 // Only empty accid attributes are dropped; non-empty values are kept as they are.

@@ -25,11 +25,11 @@ namespace Welririx.Core.ConfigurationNew.Conversion
         /// <param name="queryDesigner">queryDesigner document</param>
         protected override void DoCustomConversion(XmlDocument queryDesigner)
         {
-            XmlElement root = (XmlElement)queryDesigner.SelectSingleNode("/child::node()");
+            XmlElement root = (XmlElement)queryDesigner.SelectSingleNode("/child::*");
             // RenameNode replaces the root element, so the old root reference is stale after this
             // call and is looked up again below.
             ConversionUtilities.RenameNode(root, "BROWSER");
-            XmlNodeList nodeList = queryDesigner.SelectNodes("/descendant::node()");
+            XmlNodeList nodeList = queryDesigner.SelectNodes("/descendant::*");
 
             foreach (XmlElement child in nodeList)
             {
@@ -41,7 +41,7 @@ namespace Welririx.Core.ConfigurationNew.Conversion
                 }
             }
 
-            root = (XmlElement)queryDesigner.SelectSingleNode("/child::node()");
+            root = (XmlElement)queryDesigner.SelectSingleNode("/child::*");
             XmlElement settings = (XmlElement)root.SelectSingleNode("child::SETTINGS");
 
             if(settings != null)

@@ -19,7 +19,7 @@ namespace Welririx.Core.ConfigurationNew.Conversion
 
             // The element's children are moved into the new element; the caller must use the
             // returned replacement, not the old element, after this call.
-            foreach (XmlElement child in element.SelectNodes("child::node()"))
+            foreach (XmlNode child in element.SelectNodes("child::node()"))
             {
                 element.RemoveChild(child);
                 newNode.AppendChild(child);
@@ -61,7 +61,7 @@ namespace Welririx.Core.ConfigurationNew.Conversion
                 nextNodeId++;
             }
 
-            XmlElement root = (XmlElement) doc.SelectSingleNode("/child::node()");
+            XmlElement root = (XmlElement) doc.SelectSingleNode("/child::*");
             for (; nodeIdDictionary.ContainsKey(nextNodeId.ToString()); nextNodeId++) ;
             // nextNodeId records the first unused id; for 5 elements it is "5".
             root.SetAttribute("nextNodeId", nextNodeId.ToString());

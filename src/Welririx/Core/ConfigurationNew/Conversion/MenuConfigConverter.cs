@@ -11,7 +11,7 @@ namespace Welririx.Core.ConfigurationNew.Conversion
 
         protected override void DoCustomConversion(XmlDocument doc)
         {
-            XmlNodeList nodeList = doc.SelectNodes("/descendant::node()");
+            XmlNodeList nodeList = doc.SelectNodes("/descendant::*");
 
             foreach (XmlElement child in nodeList)
             {
