@@ -923,7 +923,7 @@ namespace ConfigEditor
 		/// <param name="element">The element to which the attribute will be added</param>
 		/// <param name="attribute">The attribute to add</param>
 		/// <returns>The initial value set; empty string if no value could be retrieved</returns>
-		private string AddAttribute(IEditableElement element, ConfigurationEditorAttributeAttribute attribute)
+		private static string AddAttribute(IEditableElement element, ConfigurationEditorAttributeAttribute attribute)
 		{
 			// Get the type.
 			//
@@ -1040,7 +1040,7 @@ namespace ConfigEditor
 				DialogResult nonCompliment = MessageBox.Show(LocalizedStrings.Msg_NonPCI, LocalizedStrings.Title_NonPCI, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
 				if (nonCompliment == DialogResult.No)
 				{
-                    return SetAttributeValue(element, attribute, attribute.InitialValue);
+                    return AddAttribute(element, attribute);
 				}
 			}
 
@@ -1783,16 +1783,16 @@ namespace ConfigEditor
 
 				if (success)
 				{
-					_CurrentNode.Remove();
-					_treeDocumentOutline.SelectedNode = parentNode;
-					_treeDocumentOutline.Select();
-
 					// A deleted element is dropped from the remembered copy so a later paste is
 					// not treated as a paste onto its parent.
 					if (_CurrentElement == _CopiedElement)
 					{
 						_CopiedElement = null;
 					}
+					_CurrentNode.Remove();
+					_treeDocumentOutline.SelectedNode = parentNode;
+					_treeDocumentOutline.Select();
+
 					_CurrentElement = null;
 					_CurrentNode = null;
 
@@ -2623,6 +2623,7 @@ namespace ConfigEditor
 					_dlg.IncludeTagNames = _SearchDialog.IncludeTagNames;
 					_dlg.MatchCase = _SearchDialog.MatchCase;
 					_dlg.WholeWord = _SearchDialog.WholeWord;
+					_dlg.IncludeNodeIds = _SearchDialog.IncludeNodeIds;
 				}
 			}
 			_SearchDialog = _dlg;
@@ -2981,6 +2982,8 @@ namespace ConfigEditor
 
 				// InsertNode returns null if the user cancels or no child can be added here.
 				IEditableElement newNode = InsertNode();
+				if (newNode == null)
+					return;
 				newNode.SetAttribute("type", info.DbType);
 				newNode.SetAttribute("name", info.ProviderName);
 				newNode.SetAttribute("connection", info.ConnectionString);

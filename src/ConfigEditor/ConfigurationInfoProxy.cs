@@ -79,6 +79,7 @@ namespace ConfigEditor
             // Initialization state is reset first, so a call that finds no matching product or
             // file leaves Instance throwing.
             _isInitialized = false;
+            _isVersionException = false;
             _proxyInstance = null;
             try
             {
@@ -118,8 +119,7 @@ namespace ConfigEditor
             }
             catch (BadImageFormatException)
             {
-                // A BadImageFormatException only sets the version flag. That flag is never reset,
-                // so it stays true for later calls too.
+                // A BadImageFormatException only sets the version flag, until the next call.
                 _isVersionException = true;
             }
             

@@ -120,11 +120,11 @@ namespace ConfigEditor
 
                 SetStatus("Retrieving database list.  Please wait...");
 
-                // The getter runs inside this delegate, so the list is built on the UI thread
-                // while the worker waits on Invoke.
+                // The list is built here on the worker; only binding it runs on the UI thread.
+                var servers = ServerInformation;
                 _databaseGrid.Invoke((MethodInvoker)delegate
                 {
-                    _databaseGrid.DataSource = ServerInformation;
+                    _databaseGrid.DataSource = servers;
                 });
 
                 SetStatus("Ready");

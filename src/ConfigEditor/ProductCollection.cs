@@ -94,9 +94,8 @@ namespace ConfigEditor
             ProductConfigElement tempElement = new ProductConfigElement();
             //assingning values to the temp object which are read from app.config file
             tempElement.Name = (string)element.ElementInformation.Properties["name"].Value;
-            // The values come from ElementInformation because Name, Type and Dll are plain
-            // auto-properties, so the declared config properties are stored in the element's
-            // property bag, not in these fields.
+            // ElementInformation reads the element's property bag, which backs Name, Type and
+            // Dll whether they were read from the file or set in code.
             tempElement.Type = (string)element.ElementInformation.Properties["type"].Value;
             tempElement.Dll = (string)element.ElementInformation.Properties["dll"].Value;
             //adding the product to Products collection

@@ -14,10 +14,8 @@ namespace ConfigEditor
         [ConfigurationProperty("name", IsRequired = true, IsKey = true)]
         public string Name
         {
-            // This auto-property is not backed by the config property bag, so it only holds a
-            // value once ProductCollection.BaseAdd copies it in.
-            get;
-            set;
+            get { return (string)this["name"]; }
+            set { this["name"] = value; }
         }
 
         /// <summary>
@@ -26,8 +24,8 @@ namespace ConfigEditor
         [ConfigurationProperty("type", IsRequired = true)]
         public string Type
         {
-            get;
-            set;
+            get { return (string)this["type"]; }
+            set { this["type"] = value; }
         }
 
         /// <summary>
@@ -36,8 +34,8 @@ namespace ConfigEditor
         [ConfigurationProperty("dll", IsRequired = true)]
         public string Dll
         {
-            get;
-            set;
+            get { return (string)this["dll"]; }
+            set { this["dll"] = value; }
         }
     }
 }

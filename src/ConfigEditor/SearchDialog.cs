@@ -57,11 +57,10 @@ namespace ConfigEditor
 
             set
             {
-                // The value must be non-null, since Trim is called on it. The box shows the
-                // trimmed text, and its TextChanged handler then overwrites this field with the
-                // trimmed text whenever the text differs.
-                _SearchQuery = value;
-                _tbSearch.Text = _SearchQuery.Trim();
+                // The value must be non-null, since Trim is called on it. The field and the box
+                // both keep the trimmed text.
+                _SearchQuery = value.Trim();
+                _tbSearch.Text = _SearchQuery;
                 UpdateSearchAllowed();
             }
         }

@@ -116,9 +116,9 @@ namespace ConfigEditor
                     TreeNode curRoot = _treeConfigurations.Nodes[0];
                     foreach (string sMenuName in menuPath)
                     {
-                        // The search covers every level below curRoot, not just its children, and
-                        // the first match is reused.
-                        TreeNode[] nodeLookup = curRoot.Nodes.Find("_" + sMenuName, true);
+                        // Only curRoot's own children are searched, so a menu name used at
+                        // another level gets a node of its own.
+                        TreeNode[] nodeLookup = curRoot.Nodes.Find("_" + sMenuName, false);
                         if (nodeLookup.Length == 0)
                         {
                             // Need to add node

@@ -56,6 +56,16 @@ namespace ConfigEditor.Tests
             Assert.Equal("Production", Ui.Get<RegistryKey>(_Editor, "_Registry").GetValue("DefaultChangeLevel"));
         }
 
+        [Fact]
+        public void ProductsAddedInCodeKeepTheirNameTypeAndDll()
+        {
+            var products = new ProductCollection();
+            products.Add(new ProductConfigElement { Name = "Other", Type = "Other.ConfigurationInfo", Dll = "Other.Configuration" });
+
+            Assert.Equal("Other.ConfigurationInfo", products["Other"].Type);
+            Assert.Equal("Other.Configuration", products["Other"].Dll);
+        }
+
         private IEditableElement Current
         {
             get { return Ui.Get<IEditableElement>(_Editor, "_CurrentElement"); }
