@@ -519,7 +519,7 @@ namespace ConfigEditor
 			IList<IEditableElement> children = new List<IEditableElement>(element.Children);
 			// Unordered children are sorted by display name for display only; the element's own
 			// child order is left as it is.
-			if (!((Element)element).AreChildrenOrdered)
+			if (!element.AreChildrenOrdered)
 			{
 				// The list is replaced by an array before sorting so the loop below walks the
 				// sorted order.
@@ -599,8 +599,7 @@ namespace ConfigEditor
 			var attrs = member.GetCustomAttributes(typeof(T), true);
 			// GetCustomAttributes with a type filter returns an array of that type, so the cast to
 			// T[] succeeds for attribute types.
-			var result = attrs as T[];
-			return result;
+			return attrs as T[];
 		}
 
 		#endregion
@@ -1016,10 +1015,10 @@ namespace ConfigEditor
 
 				// User decides if they are going to encrypt the attribute or not
 				//
-				var encryptMsg = MessageBox.Show(LocalizedStrings.Msg_Encrypt, LocalizedStrings.Title_Encrypt, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
+				var encryptAnswer = MessageBox.Show(LocalizedStrings.Msg_Encrypt, LocalizedStrings.Title_Encrypt, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
 				// On Yes the encrypted text is written to the element, and the grid shows only the
 				// flag.
-				if (encryptMsg == DialogResult.Yes)
+				if (encryptAnswer == DialogResult.Yes)
 				{
 					var manager = new EncryptionManager<RSAEncryption>();
 					// The encrypted string is stored directly; it skips the type conversion below,
@@ -1037,8 +1036,8 @@ namespace ConfigEditor
 			// handling for non pci compliant Attributes
 			if (!string.IsNullOrWhiteSpace(attribute.NonPCICompliant) && attributeValue == attribute.NonPCICompliant)
 			{
-				DialogResult nonCompliment = MessageBox.Show(LocalizedStrings.Msg_NonPCI, LocalizedStrings.Title_NonPCI, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
-				if (nonCompliment == DialogResult.No)
+				DialogResult nonCompliantAnswer = MessageBox.Show(LocalizedStrings.Msg_NonPCI, LocalizedStrings.Title_NonPCI, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
+				if (nonCompliantAnswer == DialogResult.No)
 				{
                     return AddAttribute(element, attribute);
 				}
@@ -1367,12 +1366,12 @@ namespace ConfigEditor
 		/// selected, resulting text is taken from the attributes of that element
 		/// </summary>
 		/// <param name="element"></param>
-		/// <param name="piAttributeName"></param>
-		private void RefreshStatusBar(IEditableElement element, string piAttributeName)
+		/// <param name="attributeName"></param>
+		private void RefreshStatusBar(IEditableElement element, string attributeName)
 		{
 			var attributes =
 				from s in element.GetEditableAttributes()
-				where s.Key == piAttributeName
+				where s.Key == attributeName
 				select s.Value;
 			string text = string.Empty;
 			if (attributes.Any())
@@ -1494,16 +1493,16 @@ namespace ConfigEditor
 
 			// The flag is true once the opening bracket has been written; later identifiers are
 			// joined with "and", giving tag[@a="1" and @b="2"].
-			bool first = false;
+			bool bracketOpened = false;
 			IEnumerable<string> attributeNames = element.GetIdentifiers();
 			foreach (string attributeName in attributeNames)
 			{
 				string attributeValue = element.GetAttributeValue(attributeName);
 				if (attributeValue != null)
 				{
-					if (!first)
+					if (!bracketOpened)
 					{
-						first = true;
+						bracketOpened = true;
 						path.Append("[");
 					}
 					else
@@ -1515,7 +1514,7 @@ namespace ConfigEditor
 					path.AppendFormat("@{0}=\"{1}\"", attributeName, attributeValue);
 				}
 			}
-			if (first)
+			if (bracketOpened)
 			{
 				path.Append("]");
 			}
@@ -1736,10 +1735,10 @@ namespace ConfigEditor
 				// The current element must implement IChildElementTypeInfo here, or this cast
 				// throws.
 				Type childType = ((IChildElementTypeInfo)_CurrentElement).GetChildElementType(tagName);
-				var added = GetAttributes<ConfigurationEditorTagAttribute>(childType).FirstOrDefault();
-				if (added != null && !string.IsNullOrWhiteSpace(added.DisplayName))
+				var tagAttribute = GetAttributes<ConfigurationEditorTagAttribute>(childType).FirstOrDefault();
+				if (tagAttribute != null && !string.IsNullOrWhiteSpace(tagAttribute.DisplayName))
 				{
-					displayName = added.DisplayName;
+					displayName = tagAttribute.DisplayName;
 				}
 
 				tagNames.Add(tagName, displayName);
@@ -1854,8 +1853,7 @@ namespace ConfigEditor
 					DialogResult dr = dlg.ShowDialog();
 					if (dr != DialogResult.Cancel)
 					{
-						IEnumerable<ConfigurationEditorAttributeAttribute> selectedAttributes =
-							(IEnumerable<ConfigurationEditorAttributeAttribute>)dlg.SelectedAttributes;
+						IEnumerable<ConfigurationEditorAttributeAttribute> selectedAttributes = dlg.SelectedAttributes;
 						foreach (ConfigurationEditorAttributeAttribute newAttribute in selectedAttributes)
 						{
 							string initialValue = AddAttribute(_CurrentElement, newAttribute);
@@ -2391,9 +2389,9 @@ namespace ConfigEditor
 				select a;
 			foreach (ConfigurationEditorAttributeAttribute attribute in attributes)
 			{
-				string iniValue = _CurrentElement.GetAttributeValue(attribute.AttributeName);
+				string attributeValue = _CurrentElement.GetAttributeValue(attribute.AttributeName);
 
-				AddAttributeGridRow(attribute, iniValue);
+				AddAttributeGridRow(attribute, attributeValue);
 			}
 			// do the selected menu items enabled-ness 
 			_menuEditMoveUp.Enabled = _CurrentElement.Parent != null && _CurrentElement.Parent.AreChildrenOrdered && _CurrentNode.Index > 0;
@@ -2553,8 +2551,8 @@ namespace ConfigEditor
 						while (n != null)
 						{
 							IEditableElement elem = (IEditableElement)n.Tag;
-							IList<string> l = elem.GetPossibleNewChildTagNames();
-							if (l == null || 0 < l.Count) break;
+							IList<string> childTagNames = elem.GetPossibleNewChildTagNames();
+							if (childTagNames == null || 0 < childTagNames.Count) break;
 							n = n.Parent;
 						}
 
@@ -2600,33 +2598,33 @@ namespace ConfigEditor
 		{
 			// dialog is only allowed to be open once
 			//
-			SearchDialog _dlg;
+			SearchDialog dlg;
 			// One search dialog is reused while it is open; a closed one is replaced, and its
 			// options are carried into the new dialog.
 			if (_SearchDialog != null && !_SearchDialog.IsDisposed)
 			{
-				_dlg = _SearchDialog;
+				dlg = _SearchDialog;
 			}
 			else
 			{
-				_dlg = new SearchDialog();
-				_dlg.SearchCallback = new SearchDialog.Callback(DoSearch);
-				_dlg.UpdateSearchEnabledCallback = new SearchDialog.Callback(UpdateSearchEnabled);
+				dlg = new SearchDialog();
+				dlg.SearchCallback = new SearchDialog.Callback(DoSearch);
+				dlg.UpdateSearchEnabledCallback = new SearchDialog.Callback(UpdateSearchEnabled);
 				
 				if (_SearchDialog != null)
 				{
 					// Preset the dialog options.
 					//
-					_dlg.SearchQuery = _SearchDialog.SearchQuery;
-					_dlg.IncludeAttributeNames = _SearchDialog.IncludeAttributeNames;
-					_dlg.IncludeAttributeValues = _SearchDialog.IncludeAttributeValues;
-					_dlg.IncludeTagNames = _SearchDialog.IncludeTagNames;
-					_dlg.MatchCase = _SearchDialog.MatchCase;
-					_dlg.WholeWord = _SearchDialog.WholeWord;
-					_dlg.IncludeNodeIds = _SearchDialog.IncludeNodeIds;
+					dlg.SearchQuery = _SearchDialog.SearchQuery;
+					dlg.IncludeAttributeNames = _SearchDialog.IncludeAttributeNames;
+					dlg.IncludeAttributeValues = _SearchDialog.IncludeAttributeValues;
+					dlg.IncludeTagNames = _SearchDialog.IncludeTagNames;
+					dlg.MatchCase = _SearchDialog.MatchCase;
+					dlg.WholeWord = _SearchDialog.WholeWord;
+					dlg.IncludeNodeIds = _SearchDialog.IncludeNodeIds;
 				}
 			}
-			_SearchDialog = _dlg;
+			_SearchDialog = dlg;
 
 			// dialog is set to default to stay topmost 
 			//
