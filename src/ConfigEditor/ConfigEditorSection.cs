@@ -1,4 +1,5 @@
 using System.Configuration;
+using Welririx.Core.ConfigurationNew;
 
 namespace ConfigEditor
 {
@@ -43,12 +44,12 @@ namespace ConfigEditor
         /// <summary>
         /// Minimum Change Level property
         /// </summary>
-        [ConfigurationProperty("MinChangeLevel", DefaultValue = 20)]
+        [ConfigurationProperty("MinChangeLevel", DefaultValue = (int)ChangeLevel.Production)]
         public int MinChangeLevel
         {
             get
             {
-                // When the attribute is absent the declared default of 20 is returned.
+                // When the attribute is absent the declared default, Production, is returned.
                 return (int)base["MinChangeLevel"];
             }
             set

@@ -127,14 +127,14 @@ namespace ConfigEditor
 
         public ConfigurationInfoProxy(string path, string fullTypeName)
         {
-            Assembly x = Assembly.LoadFile(path);
+            Assembly assembly = Assembly.LoadFile(path);
 
-            if (x != null)
+            if (assembly != null)
             {
                 // _instance stays null when the type is not found or does not implement
                 // IConfigurationInfo, and the forwarding methods below would then throw
                 // NullReferenceException.
-                _instance = x.CreateInstance(fullTypeName) as IConfigurationInfo;
+                _instance = assembly.CreateInstance(fullTypeName) as IConfigurationInfo;
             }
         }
 

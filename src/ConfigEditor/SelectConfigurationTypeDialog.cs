@@ -135,14 +135,14 @@ namespace ConfigEditor
                             curRoot = nodeLookup[0];
                         }
                     }
-                    TreeNode task = new TreeNode();
-                    task.Text = sConfigName;
-                    task.Name = sConfigName;
+                    TreeNode configNode = new TreeNode();
+                    configNode.Text = sConfigName;
+                    configNode.Name = sConfigName;
                     // The indexer, unlike Add, does not throw on a repeated config name. The later
                     // node replaces the earlier one in the lookup, while both stay in the tree.
-                    _TreeNodeLookup[sConfigName] = task;
+                    _TreeNodeLookup[sConfigName] = configNode;
                     // Add the node to the tree
-                    curRoot.Nodes.Add(task);
+                    curRoot.Nodes.Add(configNode);
                 }
             }
             else
@@ -521,19 +521,19 @@ namespace ConfigEditor
 
         private void AddRecentDir( string sDir )
         {
-            bool sDirAlreadyPresent = false;
+            bool bAlreadyPresent = false;
             // Add to recent list.
             foreach (var dir in _cbRecentDirectories.Items)
             {
                 // Matching is exact and case-sensitive, so "C:\App" and "c:\app" are both kept.
                 if ((string)dir == sDir)
                 {
-                    sDirAlreadyPresent = true;
+                    bAlreadyPresent = true;
                     break;
                 }
             }
 
-            if (!sDirAlreadyPresent)
+            if (!bAlreadyPresent)
             {
                 _cbRecentDirectories.Items.Add(sDir);
             }
