@@ -25,9 +25,9 @@ namespace Welririx.Core.ConfigurationNew.Conversion
             {
                 if (item.HasAttribute("appletintiparam"))
                 {
-                    string def = item.GetAttribute("appletintiparam");
+                    string appletInitParam = item.GetAttribute("appletintiparam");
                     item.RemoveAttribute("appletintiparam");
-                    item.SetAttribute("appletInitParam", def);
+                    item.SetAttribute("appletInitParam", appletInitParam);
                 }
             }
 

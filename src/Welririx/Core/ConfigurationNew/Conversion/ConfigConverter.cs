@@ -11,12 +11,11 @@ namespace Welririx.Core.ConfigurationNew.Conversion
         public void Convert(ConfigContext context, string originalFileName)
         {
             string configName = ConfigName;
-            string fileName = originalFileName;
             XmlDocument doc = new XmlDocument();
             // The order matters: comments are removed before the custom step so its node
             // selections never meet XmlComment nodes, and ids are assigned after it so renamed and
             // moved elements are numbered too.
-            doc.Load(fileName);
+            doc.Load(originalFileName);
 
             ConversionUtilities.RemoveComments(doc);
             DoCustomConversion(doc);

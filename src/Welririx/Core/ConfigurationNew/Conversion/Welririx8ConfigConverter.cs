@@ -56,27 +56,27 @@ namespace Welririx.Core.ConfigurationNew.Conversion
             // GIS must exist, because a missing GIS element makes this method throw.
             XmlElement gis = (XmlElement)doc.SelectSingleNode("/descendant::GIS");
 
-            XmlElement v = (XmlElement)gis.SelectSingleNode("child::MAPDRAWERICONPATH");
-            if (v != null)
+            XmlElement setting = (XmlElement)gis.SelectSingleNode("child::MAPDRAWERICONPATH");
+            if (setting != null)
             {
                 // Each known child setting is folded into an attribute on GIS that carries its
                 // "value".
-                gis.SetAttribute("MAPDRAWERICONPATH", v.GetAttribute("value"));
-                gis.RemoveChild(v);
+                gis.SetAttribute("MAPDRAWERICONPATH", setting.GetAttribute("value"));
+                gis.RemoveChild(setting);
             }
 
-            v = (XmlElement)gis.SelectSingleNode("child::MAPDRAWERSEARCHSCALE");
-            if (v != null)
+            setting = (XmlElement)gis.SelectSingleNode("child::MAPDRAWERSEARCHSCALE");
+            if (setting != null)
             {
-                gis.SetAttribute("MAPDRAWERSEARCHSCALE", v.GetAttribute("value"));
-                gis.RemoveChild(v);
+                gis.SetAttribute("MAPDRAWERSEARCHSCALE", setting.GetAttribute("value"));
+                gis.RemoveChild(setting);
             }
 
-            v = (XmlElement)gis.SelectSingleNode("child::MAXEXTENTSPANFORHANSENIDENTIFY");
-            if (v != null)
+            setting = (XmlElement)gis.SelectSingleNode("child::MAXEXTENTSPANFORHANSENIDENTIFY");
+            if (setting != null)
             {
-                gis.SetAttribute("MAXEXTENTSPANFORHANSENIDENTIFY", v.GetAttribute("value"));
-                gis.RemoveChild(v);
+                gis.SetAttribute("MAXEXTENTSPANFORHANSENIDENTIFY", setting.GetAttribute("value"));
+                gis.RemoveChild(setting);
             }
         }
 
